@@ -14,6 +14,7 @@ public class Offset
     public int packageIndex;
     public int extraScore;
     public float ratio;
+    public string packageName;
 }
 /// <summary>
 /// Builds the level list from the scene hierarchy and unlocks entries by the saved

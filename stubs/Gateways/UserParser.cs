@@ -1,0 +1,26 @@
+// Stand-in for the game's gateway to its cloud save (a server that is not rebuilt): with no user signed in,
+// nothing is pushed.
+using UnityEngine;
+
+public class UserParser : MonoBehaviour
+{
+	public static UserParser instance;
+
+	void Awake()
+	{
+		if (!instance)
+		{
+			instance = this;
+			DontDestroyOnLoad(gameObject);
+		}
+		else
+		{
+			Destroy(gameObject);
+		}
+	}
+
+	public void PushUserData(bool force)
+	{
+		Debug.Log("Cloud save: no user signed in, nothing pushed");
+	}
+}

@@ -1,0 +1,12 @@
+// Stands in for the engine's Debug console. Here: Log, LogWarning and LogError print a line to stdout.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) => Console.WriteLine(message);
+        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
+        public static void LogError(object message) => Console.WriteLine("Error: " + message);
+    }
+}
