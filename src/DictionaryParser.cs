@@ -234,6 +234,7 @@ public class DictionaryParser : MonoBehaviour
                 otherWordsPanel.GetChild(i).GetChild(0).GetComponent<Text>().text = innerStringList[i] + " (" + repetitionOfThisWord + ")";
 
             var but = otherWordsPanel.GetChild(i).GetComponent<Button>();
+            but.GetComponent<Image>().color = GetButtonColor(innerStringList[i]);
             AddClickEvent(but);
         }
 
@@ -271,7 +272,7 @@ public class DictionaryParser : MonoBehaviour
                 if (selectedWordButtons.Contains(curButton))
                     curButton.GetComponent<Image>().color = Color.green;
                 else
-                    curButton.GetComponent<Image>().color = Color.white;
+                    curButton.GetComponent<Image>().color = GetButtonColor(curButton.transform.GetChild(0).GetComponent<Text>().text.Split(' ')[0]);
             }
             else
                 break;

@@ -33,6 +33,16 @@ public class LevelSystem : MonoBehaviour
         RefreshLevelData();
     }
 
+    void Start()
+    {
+        // The menu's first load has no earlier load to refresh its labels from, so the level owner
+        // fills them, as UserLevelController does.
+        if (Camera.main.GetComponent<MenuController>())
+        {
+            Camera.main.GetComponent<MenuController>().SetLevelProperties();
+        }
+    }
+
     /// <summary>
     /// The number of levels in a package, the sum of its innerLevels.
     /// </summary>

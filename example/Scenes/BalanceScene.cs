@@ -69,9 +69,9 @@ public static class BalanceScene
 		balance.weightPacks = new System.Collections.Generic.List<WeightPack>();
 		for (int i = 0; i < distances.Length; i++)
 		{
-			GameObject pack = Make.UI("Pack" + (i + 1), beam.transform, typeof(Image), typeof(Collider2D), typeof(WeightPack));
+			GameObject pack = Make.UI("Pack" + (i + 1), beam.transform, typeof(Image), typeof(CircleCollider2D), typeof(WeightPack));
 			At(pack.transform, distances[i], 0.3f);
-			pack.GetComponent<Collider2D>().radius = 0.45f;
+			pack.GetComponent<CircleCollider2D>().radius = 0.45f;
 			WeightPack wp = pack.GetComponent<WeightPack>();
 			wp.distance = distances[i];
 			wp.marginDiameter = 0.3f;
@@ -97,10 +97,10 @@ public static class BalanceScene
 		balance.finalTimerFilledImage = fill;
 
 		// The ground: a big circle whose top is at y = -2.
-		GameObject ground = Make.Obj("Ground", null, typeof(Collider2D));
+		GameObject ground = Make.Obj("Ground", null, typeof(CircleCollider2D));
 		ground.layer = GroundLayer;
 		At(ground.transform, 0f, -102f);
-		ground.GetComponent<Collider2D>().radius = 100f;
+		ground.GetComponent<CircleCollider2D>().radius = 100f;
 	}
 
 	static Transform At(GameObject go, float x, float y)

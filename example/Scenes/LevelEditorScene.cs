@@ -29,7 +29,7 @@ public static class LevelEditorScene
 
 		Transform canvas = Make.Canvas().transform;
 
-		Make.Text("Path", canvas);
+		At(Make.Text("Path", canvas).transform, 0f, -4.6f);
 		At(Make.Text("Title", canvas, "Category").transform, -1.5f, 4.5f);
 
 		// The category dropdown: its caption shows the chosen category; a change reloads the scene.

@@ -26,9 +26,9 @@ public static class MagneticScene
 		int[] charges = { 10, -10, 0, 20 };
 		for (int i = 0; i < charges.Length; i++)
 		{
-			GameObject cellObj = Make.Obj("Cell" + (i + 1), board, typeof(SpriteRenderer), typeof(Collider2D), typeof(MagneticCell));
+			GameObject cellObj = Make.Obj("Cell" + (i + 1), board, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(MagneticCell));
 			At(cellObj.transform, places[i, 0], places[i, 1]);
-			cellObj.GetComponent<Collider2D>().radius = 0.8f;
+			cellObj.GetComponent<CircleCollider2D>().radius = 0.8f;
 			MagneticCell cell = cellObj.GetComponent<MagneticCell>();
 			cell.cellPool = pool.transform;
 			cell.isActive = true;

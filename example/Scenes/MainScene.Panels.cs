@@ -1,5 +1,4 @@
 // Main, part 2: the level finish panels (normal, Ramadan/holiday, daily), the tutorials, rate-us and the store.
-using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,11 +1,11 @@
 // Main: the scene where a level is played, in the mode the menu chose before loading it (the static
 // GameController.isDailyPuzzleModeActive / isRamadanModeActive / isEventModeActive flags; all false is a normal
 // level). The scripts read the mode themselves, so the scene holds what every mode needs.
-// World units throughout: the camera shows x -2.8..2.8, y -5..5; every canvas has scale 1. The grid cells
-// (100x100 at scale 0.005 from the pool) are laid out by CrosswordsAlgorithm under "Dot", centred on "BackLabel";
+// World units throughout: the camera shows x -2.8..2.8, y -5..5; the canvases have scale 1 (only the daily
+// finish panel, whose parts move in pixels, has the pixel scale). The grid cells (100x100 at scale 0.005 from
+// the pool) are laid out by CrosswordsAlgorithm under "Canvas/Dot", centred on "BackLabel";
 // the wheel letters are clones of "Prefabs/Letter" under "InputCanvas/Origin" (a finger drags over them with
 // down/over/up; each letter fires InputController.Touch through its PointerEnter trigger).
-using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -35,7 +35,7 @@ public static partial class MainScene
 
 		BuildBackground(gc);
 
-		// ---- Canvas: the grid, the canvas bar, the side buttons and the panels ----
+		// ---- Canvas: the grid, the top bar, the side buttons and the panels ----
 		GameObject canvasObj = Make.Canvas("Canvas");
 		canvasObj.GetComponent<Canvas>().sortingOrder = 2;
 		Transform canvas = canvasObj.transform;
@@ -92,8 +92,8 @@ public static partial class MainScene
 		gc.copyButton = copy.transform;
 		gc.rewardAdButton = rewardAd.transform;
 		gc.otherWordsButton = otherWords.transform;
+		// Narrow screens move the side buttons to this x (and its mirror).
 		gc.leftPosIphoneX = At(Make.Obj("LeftPos", canvas), -2.3f, 0).transform;
-		gc.rightPosIphoneX = At(Make.Obj("RightPos", canvas), 2.3f, 0).transform;
 
 		// The found extra word flies from the wheel to the other-words button; the gems fly from that button to
 		// the shop button at the end of the level (up to 10).

@@ -197,7 +197,12 @@ public static class MenuScene
 		menu.mask = Make.Image("Mask", canvas, 0f);
 
 		menu.dailyGiftPanel = Make.Closed(Make.Image("DailyGiftPanel", canvas).transform);
-		Tap(menu, "Close", menu.dailyGiftPanel, () => menu.SetDailyGiftPanelState(false));
+		// Taking the gift also schedules tomorrow's gift reminder.
+		Tap(menu, "Close", menu.dailyGiftPanel, () =>
+		{
+			menu.SetDailyGiftPanelState(false);
+			GameObject.Find("S&M").transform.GetChild(0).GetComponent<NotificationExample>().DailyNotif();
+		});
 
 		menu.contactUsPanel = Make.Closed(Make.Image("ContactUsPanel", canvas).transform);
 

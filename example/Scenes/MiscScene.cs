@@ -40,9 +40,9 @@ public static class MiscScene
 			Make.Obj("Particle", pool.transform, typeof(SpriteRenderer)).SetActive(false);
 		}
 
-		GameObject atom = Make.Obj("Atom", null, typeof(SpriteRenderer), typeof(Collider2D), typeof(ParticleAnimator));
+		GameObject atom = Make.Obj("Atom", null, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(ParticleAnimator));
 		At(atom.transform, 0f, 1f);
-		atom.GetComponent<Collider2D>().radius = 0.3f;
+		atom.GetComponent<CircleCollider2D>().radius = 0.3f;
 		ParticleAnimator animator = atom.GetComponent<ParticleAnimator>();
 		animator.particlePool = pool.transform;
 		animator.diameter = 3f;
@@ -56,9 +56,9 @@ public static class MiscScene
 
 	static void Near(string name, float x, float y)
 	{
-		GameObject go = Make.Obj(name, null, typeof(SpriteRenderer), typeof(Collider2D));
+		GameObject go = Make.Obj(name, null, typeof(SpriteRenderer), typeof(CircleCollider2D));
 		At(go.transform, x, y);
-		go.GetComponent<Collider2D>().radius = 0.3f;
+		go.GetComponent<CircleCollider2D>().radius = 0.3f;
 	}
 
 	static void BuildEffects()

@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
 	public abstract class Tween
 	{
-		public object target;
+		internal object target;
 
 		internal float delay;
 		internal float duration;          // seconds a loop (speed-based: units a second until Startup)
@@ -37,8 +37,6 @@ namespace DG.Tweening
 		public bool IsComplete() => completed;
 
 		public int CompletedLoops() => completedLoops;
-
-		public bool IsPlaying() => active && playing && !completed;
 
 		// Takes the start values (and, speed-based, turns the speed into a duration).
 		internal abstract void Startup();

@@ -89,7 +89,12 @@ namespace DG.Tweening
 			if (isSpeedBased) duration = duration > 0f ? math.Distance(from, to) / duration : 0f;
 		}
 
-		internal override void Apply(int loop, float fraction) => setter(math.Lerp(from, to, Progress(loop, fraction)));
+		// Exactly the start or end value at progress 0 or 1 (no rounding on the way).
+		internal override void Apply(int loop, float fraction)
+		{
+			float p = Progress(loop, fraction);
+			setter(p == 0f ? from : p == 1f ? to : math.Lerp(from, to, p));
+		}
 	}
 
 	sealed class PathTweener : Tweener
