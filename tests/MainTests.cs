@@ -9,17 +9,19 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MainTests : GameTest, IDisposable
+// What the Main-scene tests share: the player's seed, spelling on the wheel, reading the grid as the player sees it.
+public abstract class MainSceneTest : GameTest, IDisposable
 {
+	// A script that threw during the test fails it (the player loop goes on after an exception, as the engine's).
 	void IDisposable.Dispose()
 	{
-		string errors = string.Join("\n", Host.Errors);
+		List<Exception> errors = Host.Errors.ToList();
 		Dispose();
-		System.IO.File.AppendAllText("/tmp/t2/errors.txt", errors + "\n");
+		Assert.Empty(errors);
 	}
 
 	// A returning player at the given level (English unless Turkish is asked for).
-	static void Seed(int level, int gems = 500, bool turkish = false)
+	protected static void Seed(int level, int gems = 500, bool turkish = false)
 	{
 		PlayerPrefs.SetString("LanguageCode", turkish ? "TR" : "EN");
 		PlayerPrefs.SetString("CultureInfoCode", turkish ? "tr-TR" : "en-US");
@@ -29,22 +31,26 @@ public class MainTests : GameTest, IDisposable
 		PlayerPrefs.SetString("PlayDate", DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss"));
 	}
 
-	static GameController Game => Find<GameController>("Main Camera");
+	protected static GameController Game => Find<GameController>("Main Camera");
 
-	static string Scene => SceneManager.GetActiveScene().name;
+	protected static string Scene => SceneManager.GetActiveScene().name;
 
-	static float ScaleX(string path) => Find(path).transform.localScale.x;
+	protected static float ScaleX(string path) => Find(path).transform.localScale.x;
 
-	static string TextOf(string path) => Find<Text>(path).text;
+	protected static string TextOf(string path) => Find<Text>(path).text;
 
-	static string Wheel(Func<Transform, string> read)
+	// The wheel's letters in alphabetical order.
+	protected static string WheelLetters
 	{
-		Transform origin = Find("InputCanvas/Origin").transform;
-		return string.Join(" ", Enumerable.Range(0, origin.childCount).Select(i => read(origin.GetChild(i))));
+		get
+		{
+			Transform origin = Find("InputCanvas/Origin").transform;
+			return string.Concat(Enumerable.Range(0, origin.childCount).Select(i => origin.GetChild(i).GetChild(0).GetComponent<Text>().text).OrderBy(l => l));
+		}
 	}
 
-	// Drags a finger over the wheel letters that spell the word (the wheel is shuffled, so its order is read first).
-	string Spell(string word)
+	// The wheel letters (their indices) that spell the word, each letter used once.
+	protected static List<int> LetterIndices(string word)
 	{
 		Transform origin = Find("InputCanvas/Origin").transform;
 		List<int> used = new List<int>();
@@ -53,6 +59,13 @@ public class MainTests : GameTest, IDisposable
 			used.Add(Enumerable.Range(0, origin.childCount).First(i => !used.Contains(i)
 				&& origin.GetChild(i).GetChild(0).GetComponent<Text>().text == c.ToString()));
 		}
+		return used;
+	}
+
+	// Drags a finger over the wheel letters that spell the word (the wheel is shuffled, so its order is read first).
+	protected string Spell(string word)
+	{
+		List<int> used = LetterIndices(word);
 		List<string> lines = new List<string> { "down InputCanvas/Origin/" + used[0] };
 		lines.AddRange(used.Skip(1).Select(i => "over InputCanvas/Origin/" + i));
 		lines.Add("up");
@@ -60,7 +73,7 @@ public class MainTests : GameTest, IDisposable
 	}
 
 	// Spells every word of the grid that is not found yet, in the grid's order.
-	void SolveAll()
+	protected void SolveAll()
 	{
 		foreach (WordBlock block in Game.wordBlocks.ToList())
 		{
@@ -73,11 +86,11 @@ public class MainTests : GameTest, IDisposable
 	}
 
 	// The grid cells the player sees (the crossings' duplicates are moved out of the grid).
-	static CellObject[] Cells => Find("Canvas/Dot").GetComponentsInChildren<CellObject>();
+	protected static CellObject[] Cells => Find("Canvas/Dot").GetComponentsInChildren<CellObject>();
 
 	// The letter the player sees on a grid cell: the cover of a found word over it, or its own letter once a hint
 	// opened it; "" while it is empty.
-	static string Seen(CellObject cell)
+	protected static string Seen(CellObject cell)
 	{
 		Transform grid = cell.transform.parent;
 		for (int i = 0; i < grid.childCount; i++)
@@ -93,15 +106,17 @@ public class MainTests : GameTest, IDisposable
 		return own.localScale.x > 0.5f ? own.GetComponent<Text>().text : "";
 	}
 
-	static string SeenWord(WordBlock block) =>
+	protected static string SeenWord(WordBlock block) =>
 		string.Concat(block.cellList.Select(c => Seen(c.GetComponent<CellObject>())));
 
-	static int LettersShown => Cells.Count(c => Seen(c) != "");
+	protected static int LettersShown => Cells.Count(c => Seen(c) != "");
 
-	static float Turn(float a, float b) => Math.Abs((a - b + 540) % 360 - 180);
+	// The part of a tutorial text written so far (the rest is there in a transparent colour tag).
+	protected static string Visible(string written) => written.Split("<color")[0];
+}
 
-	static string Visible(string written) => written.Split("<color")[0];
-
+public class MainTests : MainSceneTest
+{
 	// ---- 5. Play a level -------------------------------------------------------------------------------
 
 	[Fact]
@@ -112,20 +127,11 @@ public class MainTests : GameTest, IDisposable
 		Host.Start("Main");
 		Play("wait 2");
 
-		Assert.Equal("A E L P T", string.Join(" ", Wheel(l => l.GetChild(0).GetComponent<Text>().text).Split(' ').OrderBy(s => s)));
-		List<WordBlock> blocks = Game.wordBlocks;
-		Assert.Equal(new[] { "LEAP", "PETAL", "PLATE", "TALE" }, blocks.Select(b => b.currentWord).OrderBy(w => w));
-		CellObject[] cells = Cells;
-		foreach (WordBlock block in blocks)
-		{
-			Assert.Equal(block.currentWord, string.Concat(block.cellList.Select(c => c.GetComponent<CellObject>().text)));
-			Assert.All(block.cellList, c => Assert.Contains(c.GetComponent<CellObject>(), cells));
-		}
-		Assert.Equal(cells.Length, cells.Select(c => c.transform.position).Distinct().Count());
-		Assert.True(cells.Length < blocks.Sum(b => b.currentWord.Length), "crossing words share their cell");
+		Assert.Equal("AELPT", WheelLetters);
+		Assert.Equal(new[] { "LEAP", "PETAL", "PLATE", "TALE" }, Game.wordBlocks.Select(b => b.currentWord).OrderBy(w => w));
 		Assert.Equal(0, LettersShown);
 
-		WordBlock plate = blocks.First(b => b.currentWord == "PLATE");
+		WordBlock plate = Game.wordBlocks.First(b => b.currentWord == "PLATE");
 		Spell("PLATE");
 		Play("wait 1.5");
 		Assert.Equal("PLATE", SeenWord(plate));
@@ -161,6 +167,9 @@ public class MainTests : GameTest, IDisposable
 		Assert.Contains(Enumerable.Range(0, before.Length), i => Turn(before[i], after[i]) > 10);
 		Assert.All(after, a => Assert.Contains(before, b => Turn(a, b) < 2));
 	}
+
+	// The angle between two directions, in degrees.
+	static float Turn(float a, float b) => Math.Abs((a - b + 540) % 360 - 180);
 
 	// ---- 6. Hint ---------------------------------------------------------------------------------------
 

@@ -165,15 +165,15 @@ public static class MenuScene
 		}
 		if (!AdmostController.instance)
 		{
-			Make.Obj("AdmostController", null, typeof(AdmostController));
+			Make.Obj("AdmostController", null, typeof(AdmostController)).GetComponent<AdmostController>().isPersistant = true;
 		}
 		if (!FirebaseManager.instance)
 		{
-			Make.Obj("FirebaseManager", null, typeof(FirebaseManager));
+			Make.Obj("FirebaseManager", null, typeof(FirebaseManager)).GetComponent<FirebaseManager>().isPersistant = true;
 		}
 		if (!UserParser.instance)
 		{
-			Make.Obj("UserParser", null, typeof(UserParser));
+			Make.Obj("UserParser", null, typeof(UserParser)).GetComponent<UserParser>().isPersistant = true;
 		}
 		if (!ObjectPool.instance)
 		{

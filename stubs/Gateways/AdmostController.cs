@@ -2,26 +2,12 @@
 // always false and the Show calls only print. The interstitial timer counts the seconds since the last interstitial.
 using UnityEngine;
 
-public class AdmostController : MonoBehaviour
+public class AdmostController : Singleton<AdmostController>
 {
 	public enum RewardType { ExtraGem }
 
-	public static AdmostController instance;
 	public RewardType rewardType;
 	public float interstitialTimer;
-
-	void Awake()
-	{
-		if (!instance)
-		{
-			instance = this;
-			DontDestroyOnLoad(gameObject);
-		}
-		else
-		{
-			Destroy(gameObject);
-		}
-	}
 
 	void Update()
 	{

@@ -2,23 +2,8 @@
 // nothing is pushed.
 using UnityEngine;
 
-public class UserParser : MonoBehaviour
+public class UserParser : Singleton<UserParser>
 {
-	public static UserParser instance;
-
-	void Awake()
-	{
-		if (!instance)
-		{
-			instance = this;
-			DontDestroyOnLoad(gameObject);
-		}
-		else
-		{
-			Destroy(gameObject);
-		}
-	}
-
 	public void PushUserData(bool force)
 	{
 		Debug.Log("Cloud save: no user signed in, nothing pushed");
