@@ -55,10 +55,13 @@ public abstract class GameTest : IDisposable
 
 	protected string Show(string path) => Play("show " + path);
 
+	// A script that threw during the test fails it (the player loop goes on after an exception, as the engine's).
 	public void Dispose()
 	{
+		List<Exception> errors = new List<Exception>(Host.Errors);
 		Host.Reset();
 		Console.SetOut(console);
 		try { Directory.Delete(dataPath, true); } catch (IOException) { }
+		Assert.Empty(errors);
 	}
 }

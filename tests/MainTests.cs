@@ -10,16 +10,8 @@ using UnityEngine.UI;
 using Xunit;
 
 // What the Main-scene tests share: the player's seed, spelling on the wheel, reading the grid as the player sees it.
-public abstract class MainSceneTest : GameTest, IDisposable
+public abstract class MainSceneTest : GameTest
 {
-	// A script that threw during the test fails it (the player loop goes on after an exception, as the engine's).
-	void IDisposable.Dispose()
-	{
-		List<Exception> errors = Host.Errors.ToList();
-		Dispose();
-		Assert.Empty(errors);
-	}
-
 	// A returning player at the given level (English unless Turkish is asked for).
 	protected static void Seed(int level, int gems = 500, bool turkish = false)
 	{

@@ -39,6 +39,7 @@ public class MenuTests : GameTest
 
 		Play("click Canvas/DailyGiftPanel/Close", "wait 0.3");
 		Assert.Equal(0f, ScaleX("Canvas/DailyGiftPanel"));
+		Assert.Equal(24, NotificationManager.Scheduled[10].Delay.TotalHours);
 		Assert.Equal(1f, ScaleX("Canvas/FacebookLoginPanel"));
 
 		Play("click Canvas/FacebookLoginPanel/Close", "click Canvas/Settings", "wait 0.4");
