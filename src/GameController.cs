@@ -1572,6 +1572,8 @@ public class GameController : MonoBehaviour
         {
             Debug.Log("Tüm Kelimeler çözülmüş bölüm geçilmemiş görünüyor...!");
             PlayerPrefs.SetInt("LastSubmittedLevel", PlayerPrefs.GetInt("LastSubmittedLevel") + 1);
+            if (LevelSystem.instance)
+                LevelSystem.instance.RefreshLevelData();
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         }
 

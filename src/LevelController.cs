@@ -224,6 +224,8 @@ public class LevelController : MonoBehaviour
     void OpenLastSubmittedLevel()
     {
         GameController.isDailyPuzzleModeActive = false;
+        GameController.isRamadanModeActive = false;
+        GameController.isEventModeActive = false;
         Camera.main.GetComponent<MenuController>().TapticTilt(1);
         SceneManager.LoadScene("Main");
         Debug.Log("Open Submitted Level!");

@@ -73,14 +73,16 @@ public class MagneticCell : MonoBehaviour
 
     public void Transfer(Transform targetCell)
     {
+        // Half the charge, truncated toward zero, is sent as single pieces. For example, 7 and -7
+        // both send 3. With nothing to send, neither cell stops.
+        int tempValue = (int)(value / 2f);
+        tempValue = Mathf.Abs(tempValue);
+        if (tempValue == 0)
+            return;
         // Both cells are disabled so neither grows during the transfer. Only the last piece
         // re-enables them.
         isActive = false;
         targetCell.GetComponent<MagneticCell>().isActive = false;
-        // Half the charge, truncated toward zero, is sent as single pieces. For example, 7 and -7
-        // both send 3.
-        int tempValue = (int)(value / 2f);
-        tempValue = Mathf.Abs(tempValue);
 
         for (int i = 0; i < tempValue; i++)
         {

@@ -283,6 +283,8 @@ public class MenuController : MonoBehaviour {
             // Static, so once the gift panel is closed, dayCheck will not reopen it for the rest
             // of the run.
             dailyGiftState = true;
+            // The gift is taken today, so the next one waits a day from now.
+            PlayerPrefs.SetString("PlayDate", System.DateTime.Now.ToString());
             dailyGiftPanel.DOKill();
             dailyGiftPanel.DOScaleX(0, 0.15f);
             Image targetMask = mask;

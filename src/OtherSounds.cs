@@ -22,17 +22,13 @@ public class OtherSounds : MonoBehaviour
     public static bool isActive;
 
     /// <summary>
-    /// Sound is enabled only after one second and only when Sound is 1; it is never turned off
-    /// here.
+    /// Sound follows the Sound setting, read one second after the start.
     /// </summary>
     IEnumerator Start()
     {
 
         yield return new WaitForSeconds(1f);
-        if (PlayerPrefs.GetInt("Sound") == 1)
-        {
-            isActive = true;
-        }
+        isActive = PlayerPrefs.GetInt("Sound") == 1;
     }
 
     public void PlaySound(int soundId)

@@ -159,14 +159,15 @@ public class GameRulesTests : MainSceneTest
 	[Fact]
 	public void ASaveWithEveryWordSolvedCountsTheLevelAndOpensTheNextOne()
 	{
-		Seed(3);
-		PlayerPrefs.SetString("MainWord", "PLATE");
-		PlayerPrefs.SetString("SolvedWords", "PLATE-PETAL-LEAP-TALE");
+		Seed(5);
+		PlayerPrefs.SetString("MainWord", "CREAM");
+		PlayerPrefs.SetString("SolvedWords", "CREAM-CAME-RACE-ARM");
 		Host.Start("Main");
 		Play("wait 2");
 
-		Assert.Equal(4, PlayerPrefs.GetInt("LastSubmittedLevel"));
-		Assert.Equal("Level-5", TextOf("Canvas/LevelText"));
+		Assert.Equal(6, PlayerPrefs.GetInt("LastSubmittedLevel"));
+		Assert.Equal("Level-7", TextOf("Canvas/LevelText"));
+		Assert.Equal("Discovery", LevelSystem.instance.levelData.packageName);
 		Assert.Equal(0, LettersShown);
 	}
 

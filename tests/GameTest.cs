@@ -22,6 +22,12 @@ public abstract class GameTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
 		Console.SetOut(output);
+		Relaunch();
+	}
+
+	/// <summary>The program starts anew on the same data folder: no object, the game's statics as at start.</summary>
+	protected static void Relaunch()
+	{
 		Host.Reset();
 		foreach (var field in initialStatics) field.Key.SetValue(null, field.Value);
 		Lean.Localization.LeanLocalization.CurrentLanguage = "English";

@@ -105,6 +105,18 @@ public class MenuTests : GameTest
 		Assert.Equal(opens ? 1f : 0f, ScaleX("Canvas/DailyGiftPanel"));
 	}
 
+	[Fact]
+	public void ATakenDailyGiftWaitsADayAgain()
+	{
+		Seed(4, hoursAgo: 48);
+		Host.Start("Menu");
+		Play("wait 0.5", "click Canvas/DailyGiftPanel/Close", "wait 0.3");
+		Relaunch();
+		Host.Start("Menu");
+		Play("wait 0.5");
+		Assert.Equal(0f, ScaleX("Canvas/DailyGiftPanel"));
+	}
+
 	[Theory]
 	[InlineData(99, 0, false)]
 	[InlineData(100, 0, true)]
@@ -192,8 +204,10 @@ public class MenuTests : GameTest
 		Assert.Equal("Closed", Find("Canvas/Packages/0").name);
 		Assert.Equal(0f, Find<RectTransform>("Canvas/Packages/0/Inner").sizeDelta.y);
 
+		GameController.isEventModeActive = true; // a holiday puzzle was played before
 		Play("click Canvas/Packages/0/Inner/1/Button");
 		Assert.Equal("Main", Scene);
+		Assert.False(GameController.isEventModeActive);
 	}
 
 	// ---- 13. Store -------------------------------------------------------------------------------------

@@ -60,6 +60,11 @@ public class PrototypeTests : GameTest
 		Assert.Contains("Cips", printed);
 		Assert.True(cell1.isActive);
 		Assert.Equal(new[] { "7", "-7", "Nötr", "25" }, new[] { Charge(1), Charge(2), Charge(3), Charge(4) });
+
+		// A neutral cell has nothing to send: both cells go on.
+		Play("down Board/Cell3", "over Board/Cell4", "up", "wait 1");
+		Assert.True(Find<MagneticCell>("Board/Cell3").isActive);
+		Assert.True(Find<MagneticCell>("Board/Cell4").isActive);
 	}
 
 	// Misc: particles fly between the atom and its near objects, the looped effect stops itself after 2.5 s, the
@@ -121,6 +126,9 @@ public class PrototypeTests : GameTest
 		Play("wait 1.1", "call OtherSounds OtherSounds.PlaySound 3");
 		Assert.True(audio.isPlaying);
 		Assert.Equal("LevelComplete", audio.clip.name);
+		PlayerPrefs.SetInt("Sound", 0);
+		Play("scene Misc", "wait 1.1", "call OtherSounds OtherSounds.PlaySound 3");
+		Assert.False(Find<AudioSource>("OtherSounds").isPlaying);
 
 		Play("click Canvas/TakeLetter", "click Canvas/TakeLetter");
 		Assert.Equal(new[] { "K 1", "A 1" }, Tiles(Find("Canvas/Letters").transform));
