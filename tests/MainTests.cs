@@ -170,7 +170,8 @@ public class MainTests : MainSceneTest
 	{
 		Seed(3, gems: 100);
 		Host.Start("Main");
-		Play("wait 2", "click Canvas/Copy", "wait 1.5");
+		// The finger goes down on the hint button, away from the wheel, and is lifted.
+		Play("wait 2", "down Canvas/Copy", "up", "click Canvas/Copy", "wait 1.5");
 
 		CellObject[] shown = Cells.Where(c => Seen(c) != "").ToArray();
 		Assert.Single(shown);

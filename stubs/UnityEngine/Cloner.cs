@@ -118,6 +118,14 @@ namespace UnityEngine
             }
         }
 
+        // A script's saved strings are never null in the engine: an unset one loads as "".
+        internal static void EmptySerializedStrings(Component script)
+        {
+            for (Type type = script.GetType(); type.Assembly != EngineAssembly && !IsCoreBase(type); type = type.BaseType)
+                foreach (FieldInfo f in type.GetFields(Fields))
+                    if (f.FieldType == typeof(string) && !f.IsInitOnly && Serialized(f) && f.GetValue(script) == null) f.SetValue(script, "");
+        }
+
         static bool IsCoreBase(Type t) =>
             t == typeof(object) || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour);
 

@@ -83,6 +83,7 @@ namespace UnityEngine
             }
             if (componentType == typeof(Transform)) return transformValue;
             Component c = (Component)Activator.CreateInstance(componentType, true);
+            Cloner.EmptySerializedStrings(c);
             c.gameObject = this;
             components.Add(c);
             Host.Register(c);
