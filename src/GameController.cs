@@ -226,8 +226,8 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            // The level number reported is LastSubmittedLevel minus one.
-            GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, (PlayerPrefs.GetInt("LastSubmittedLevel") - 1) + ". bolume baslandi.");
+            // The level started is LastSubmittedLevel, the same number its completion reports.
+            GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, PlayerPrefs.GetInt("LastSubmittedLevel") + ". bolume baslandi.");
         }
 
     }
@@ -796,11 +796,11 @@ public class GameController : MonoBehaviour
         if (copyCharacters.Count > 0)
         {
             // A hint costs 100 gems, except for the free hint used in the level-1 hint tutorial
-            // outside the daily mode. The check reads targetGemCount so that spends still being
+            // of the normal mode. The check reads targetGemCount so that spends still being
             // tweened are counted.
-            if (targetGemCount >= 100 || (!isDailyPuzzleModeActive && PlayerPrefs.GetInt("TutorialStateHint", 0) == 0 && GetComponent<CrosswordsAlgorithm>().levelIndex == 1))
+            if (targetGemCount >= 100 || (!isDailyPuzzleModeActive && !isRamadanModeActive && !isEventModeActive && PlayerPrefs.GetInt("TutorialStateHint", 0) == 0 && GetComponent<CrosswordsAlgorithm>().levelIndex == 1))
             {
-                if (!isDailyPuzzleModeActive && PlayerPrefs.GetInt("TutorialStateHint", 0) == 0 && GetComponent<CrosswordsAlgorithm>().levelIndex == 1)
+                if (!isDailyPuzzleModeActive && !isRamadanModeActive && !isEventModeActive && PlayerPrefs.GetInt("TutorialStateHint", 0) == 0 && GetComponent<CrosswordsAlgorithm>().levelIndex == 1)
                 {
                     StartHintTutorial(false);
                     CheckTutorials();
@@ -2115,9 +2115,9 @@ public class GameController : MonoBehaviour
 
         if (wordNotFound && isAutoSolvePowerUpEnable)
         {
-            // The auto-solve tutorial is free. Otherwise it costs 300 gems, and with fewer than
-            // that the store opens instead.
-            if ((PlayerPrefs.GetInt("TutorialStateAutoSolve", 0) == 0) && GetComponent<CrosswordsAlgorithm>().levelIndex == 2)
+            // The auto-solve tutorial of the normal mode is free. Otherwise it costs 300 gems, and
+            // with fewer than that the store opens instead.
+            if (!isDailyPuzzleModeActive && !isRamadanModeActive && !isEventModeActive && (PlayerPrefs.GetInt("TutorialStateAutoSolve", 0) == 0) && GetComponent<CrosswordsAlgorithm>().levelIndex == 2)
             {
                 StartAutoSolveTutorial(false);
                 CheckTutorials();

@@ -171,6 +171,21 @@ public class GameRulesTests : MainSceneTest
 		Assert.Equal(0, LettersShown);
 	}
 
+	// ---- Power-up costs -------------------------------------------------------------------------------
+
+	// The free auto-solve belongs to the tutorial of normal level 2: the daily puzzle of the same number costs 300.
+	[Fact]
+	public void TheDailyPuzzleNumbered2GivesNoFreeAutoSolve()
+	{
+		Seed(0);
+		PlayerPrefs.SetInt("TutorialDailyPuzzle", 1);
+		PlayerPrefs.SetInt("DailyPuzzleIndex", 2);
+		PlayerPrefs.SetInt("LastPlayedDay", DateTime.Now.Day);
+		Host.Start("Menu");
+		Play("wait 0.5", "click Canvas/DailyPuzzle", "wait 2", "click Canvas/AutoSolve", "wait 1.5");
+		Assert.Equal(200, PlayerPrefs.GetInt("GemCount"));
+	}
+
 	// ---- Daily heart packages --------------------------------------------------------------------------
 
 	// The example's heart bar: gifts of 50, 100, 150 and 250 gems at 20, 40, 60 and 100 hearts.
