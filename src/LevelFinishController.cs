@@ -50,24 +50,7 @@ public class LevelFinishController : MonoBehaviour
     /// </summary>
     public void PrepareForLevelAnimation(float gemDelay = 0)
     {
-        for (int i = 0; i < inGameObjects.Length; i++)
-        {
-            inGameObjects[i].transform.DOKill();
-            if (inGameObjects[i].name == "ShopButton" || inGameObjects[i].name == "OtherWords")
-            {
-                if (inGameObjects[i].name == "OtherWords")
-                {
-                    inGameObjects[i].transform.Find("Counter").DOScale(Vector2.zero, 0.5f).SetDelay(0.5f);
-                }
-
-                inGameObjects[i].GetComponent<Button>().interactable = false;
-                inGameObjects[i].transform.DOScale(Vector2.zero, 0.5f).SetDelay(gemDelay);
-            }
-            else
-            {
-                inGameObjects[i].transform.DOScale(Vector2.zero, 0.5f);
-            }
-        }
+        RamadanLevelFinishController.PrepareForLevelAnimation(inGameObjects, gemDelay);
     }
     /// <summary>
     /// Called after LevelSystem.RefreshLevelData: the bar moves to the new ratio, or fills up when
@@ -102,28 +85,7 @@ public class LevelFinishController : MonoBehaviour
     /// </summary>
     public void Slide()
     {
-        levelFinishSticker.DOKill();
-
-        string[] words = new string[] { "SÜPER!", "HARİKA!", "MUHTEŞEM!", "GÜZEL", "İŞTE BU!" };
-        string[] wordsEn = new string[] { "SUPER!", "BEAUTIFUL!", "FANTASTIC!", "EXCELLENT!", "SPECTACULAR!" };
-
-        if (PlayerPrefs.GetString("LanguageCode", "TR") == "TR")
-        {
-            levelFinishSticker.transform.GetChild(0).GetComponent<Text>().text = words[Random.Range(0, words.Length)];
-        }
-        else
-        {
-            levelFinishSticker.transform.GetChild(0).GetComponent<Text>().text = wordsEn[Random.Range(0, wordsEn.Length)];
-        }
-
-        levelFinishSticker.transform.position = Vector2.right * 10;
-        levelFinishSticker.transform.localScale = new Vector2(levelFinishSticker.transform.localScale.x, 0);
-
-        levelFinishSticker.DOMoveX(0, 0.5f).SetEase(Ease.Linear);
-        levelFinishSticker.DOScaleY(levelFinishSticker.localScale.x, 0.5f).SetDelay(0.3f);
-
-        levelFinishSticker.DOMoveX(-10, 0.5f).SetEase(Ease.Linear).SetDelay(1.5f);
-        levelFinishSticker.DOScaleY(0, 0.5f).SetDelay(2f - 0.8f);
+        RamadanLevelFinishController.Slide(levelFinishSticker);
     }
 
     /// <summary>

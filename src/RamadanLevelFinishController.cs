@@ -63,6 +63,10 @@ public class RamadanLevelFinishController : MonoBehaviour
     /// </summary>
     public void PrepareForLevelAnimation(float gemDelay = 0)
     {
+        PrepareForLevelAnimation(inGameObjects, gemDelay);
+    }
+    public static void PrepareForLevelAnimation(Transform[] inGameObjects, float gemDelay)
+    {
         for (int i = 0; i < inGameObjects.Length; i++)
         {
             inGameObjects[i].transform.DOKill();
@@ -144,6 +148,10 @@ public class RamadanLevelFinishController : MonoBehaviour
     /// Shows a random praise word sliding in from the right, holding, then leaving to the left.
     /// </summary>
     public void Slide()
+    {
+        Slide(levelFinishSticker);
+    }
+    public static void Slide(Transform levelFinishSticker)
     {
         levelFinishSticker.DOKill();
 
