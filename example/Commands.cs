@@ -1,6 +1,6 @@
 // The player's commands, as read by Program.cs from standard input (tests drive the same class):
 //   wait S | click PATH | down PATH | over PATH | up | key NAME | gyro X Y | type PATH T | pick PATH N
-//   call PATH C.M [ARGS] | pause | resume | quit | scene NAME | show [PATH] | # comment
+//   call PATH C.M [ARGS] | pause | resume | quit | scene NAME | screen W H | show [PATH] | # comment
 // PATH is object names joined by "/" from a root object (active roots first); a number picks a child by
 // index. click, down, over, up, key and scene run one frame; wait runs frames; the others run none.
 // Errors (unknown path or command, a failing call) print one "error: ..." line and the reader goes on.
@@ -51,6 +51,7 @@ public static class Commands
 				case "quit": Host.Quit(); return false;
 				case "scene": SceneManager.LoadScene(rest); Host.Frame(); break;
 				case "show": Show(rest, output); break;
+				case "screen": Screen.width = int.Parse(rest.Split(' ')[0]); Screen.height = int.Parse(rest.Split(' ')[1]); break;
 				default: output.WriteLine("error: unknown command " + command); break;
 			}
 		}
