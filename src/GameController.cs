@@ -798,9 +798,10 @@ public class GameController : MonoBehaviour
             // A hint costs 100 gems, except for the free hint used in the level-1 hint tutorial
             // of the normal mode. The check reads targetGemCount so that spends still being
             // tweened are counted.
-            if (targetGemCount >= 100 || (!isDailyPuzzleModeActive && !isRamadanModeActive && !isEventModeActive && PlayerPrefs.GetInt("TutorialStateHint", 0) == 0 && GetComponent<CrosswordsAlgorithm>().levelIndex == 1))
+            bool isTutorialHint = !isDailyPuzzleModeActive && !isRamadanModeActive && !isEventModeActive && PlayerPrefs.GetInt("TutorialStateHint", 0) == 0 && GetComponent<CrosswordsAlgorithm>().levelIndex == 1;
+            if (targetGemCount >= 100 || isTutorialHint)
             {
-                if (!isDailyPuzzleModeActive && !isRamadanModeActive && !isEventModeActive && PlayerPrefs.GetInt("TutorialStateHint", 0) == 0 && GetComponent<CrosswordsAlgorithm>().levelIndex == 1)
+                if (isTutorialHint)
                 {
                     StartHintTutorial(false);
                     CheckTutorials();
