@@ -30,14 +30,9 @@ public class DictionaryChecker : MonoBehaviour
         for (int i = 0; i < dictionaryParser.categoriesDropdown.options.Count; i++)
         {
             WordListObjectData data = Storage.GetData(new WordListObjectData(), dictionaryParser.categoriesDropdown.options[i].text);
-            if (data == null || data.wordListObjects == null)
-                continue;
-
             for (int j = 0; j < data.wordListObjects.Count; j++)
             {
                 AddWord(data.wordListObjects[j].mainWord);
-                if (data.wordListObjects[j].wordList == null)
-                    continue;
                 for (int k = 0; k < data.wordListObjects[j].wordList.Count; k++)
                 {
                     AddWord(data.wordListObjects[j].wordList[k]);
@@ -48,9 +43,6 @@ public class DictionaryChecker : MonoBehaviour
 
     void AddWord(string word)
     {
-        if (string.IsNullOrEmpty(word))
-            return;
-
         int count;
         wordCounts.TryGetValue(word, out count);
         wordCounts[word] = count + 1;
@@ -59,7 +51,7 @@ public class DictionaryChecker : MonoBehaviour
     public int GetInAllTexts(string word)
     {
         int count;
-        if (word != null && wordCounts.TryGetValue(word, out count))
+        if (wordCounts.TryGetValue(word, out count))
             return count;
         return 0;
     }

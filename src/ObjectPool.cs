@@ -46,13 +46,13 @@ public class ObjectPool : MonoBehaviour
 
     GameObject GetObject(GameObject prefab, List<GameObject> pooled, List<GameObject> used)
     {
-        GameObject pooledObject = null;
-        while (pooled.Count > 0 && !pooledObject)
+        GameObject pooledObject;
+        if (pooled.Count > 0)
         {
             pooledObject = pooled[pooled.Count - 1];
             pooled.RemoveAt(pooled.Count - 1);
         }
-        if (!pooledObject)
+        else
         {
             pooledObject = Instantiate(prefab);
             pooledObject.transform.SetParent(transform);
