@@ -188,13 +188,13 @@ public class GameRulesTests : MainSceneTest
 
 	// ---- Daily heart packages --------------------------------------------------------------------------
 
-	// The example's heart bar: gifts of 50, 100, 150 and 250 gems at 20, 40, 60 and 100 hearts.
+	// The example's heart bar: gifts of 50, 100, 150 and 250 gems at 20, 40, 60 and 90 hearts.
 	[Theory]
 	[InlineData(18, 2, 50, 20)]
 	[InlineData(20, 2, 0, 22)]
 	[InlineData(38, 3, 100, 41)]
 	[InlineData(57, 4, 150, 61)]
-	[InlineData(89, 11, 250, 0)] // the last package starts the bar again
+	[InlineData(88, 2, 250, 0)]  // the last package starts the bar again
 	[InlineData(95, 1, 0, 1)]    // a bar of 90 or more starts again before the new hearts
 	public void TheHeartBarOpensTheGiftOfTheLimitItPasses(int total, int collected, int gift, int totalAfter)
 	{

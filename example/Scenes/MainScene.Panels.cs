@@ -52,13 +52,13 @@ public static partial class MainScene
 		eventFinish.ramadanLevelGameFinishPanel = eventDone;
 		gc.ramadanLevelFinishController = eventFinish;
 
-		// Daily puzzle: the heart bar (100 hearts) with a gift package at each limit.
+		// Daily puzzle: the heart bar (100 hearts) with a gift package at each limit; the last is 90, where the code starts the bar again.
 		DailyPuzzleLevelFinishController dailyFinish = Make.Closed(Make.UI("DailyPuzzleFinishPanel", canvas, typeof(Image), typeof(DailyPuzzleLevelFinishController)))
 			.GetComponent<DailyPuzzleLevelFinishController>();
 		panel = dailyFinish.transform;
 		// Its parts move in canvas pixels (the heart bar is 704 wide), so the panel has the pixel scale.
 		panel.localScale = new Vector3(0, Pixel, 1);
-		dailyFinish.packageLimits = new int[] { 20, 40, 60, 100 };
+		dailyFinish.packageLimits = new int[] { 20, 40, 60, 90 };
 		dailyFinish.giftCounts = new int[] { 50, 100, 150, 250 };
 		int packages = dailyFinish.packageLimits.Length + 1;
 		dailyFinish.packageColors = new Color[packages];
