@@ -10,8 +10,8 @@ public static class ConstantsWord
     // Shuffle function (extension method for IList<T> collections)
     public static void Shuffle<T>(this IList<T> list, int seed = 0)
     {
-        // The random number generator is initialized with a datetime-derived seed
-        rng = new System.Random();
+        // A seed other than 0 gives a repeatable order; without one the shared generator goes on
+        System.Random random = seed != 0 ? new System.Random(seed) : rng;
 
         // Shuffling logic based on Fisher-Yates algorithm
         int n = list.Count;
@@ -20,7 +20,7 @@ public static class ConstantsWord
         while (n > 1)
         {
             n--;  // Must do this first since if the rng rolls a self-swap, nothing happens
-            int k = rng.Next(n + 1);  // Random int 0 to n
+            int k = random.Next(n + 1);  // Random int 0 to n
             T value = list[k];
             list[k] = list[n];
             list[n] = value;

@@ -146,9 +146,8 @@ public class CrosswordsAlgorithm : MonoBehaviour
             levelStageText.enabled = false;
 
             int dailyIndex = PlayerPrefs.GetInt("DailyPuzzleIndex");
-            int today = System.DateTime.Now.Day;
-            // Compares only the day of the month, so the same day number in a later month counts
-            // as the same day.
+            // The year and the day of the year, so only the same calendar day counts as today.
+            int today = System.DateTime.Now.Year * 1000 + System.DateTime.Now.DayOfYear;
             if (today != PlayerPrefs.GetInt("LastPlayedDay"))
             {
                 // On a new day, advance to the next puzzle and clear the saved daily progress so

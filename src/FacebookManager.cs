@@ -102,7 +102,6 @@ public class FacebookManager : MonoBehaviour
         SetLoadingPanelStatus(true);
         var perms = new List<string>() { "public_profile", "email" };
         FB.LogInWithReadPermissions(perms, AuthCallback);
-        Fabric.Answers.Answers.LogCustom("Facebook ile giris yapti.");
     }
     public void LogOutFacebook()
     {
@@ -135,6 +134,7 @@ public class FacebookManager : MonoBehaviour
         {
             AccessToken aToken = AccessToken.CurrentAccessToken;
             FirebaseManager.instance.LogInFirebase(aToken.TokenString);
+            Fabric.Answers.Answers.LogCustom("Facebook ile giris yapti.");
             Debug.Log(aToken.UserId);
             foreach (string perm in aToken.Permissions)
             {

@@ -989,8 +989,9 @@ public class GameController : MonoBehaviour
                         SoundManager.instance.PlayNormalSound(4);
                 }
             }
-            else
+            else if (isNotBlock && i == wordBlocks.Count - 1)
             {
+                // Played once, after the last block, when no block holds the word.
                 if (SoundManager.instance)
                     SoundManager.instance.PlayNormalSound(4);
             }
@@ -1178,11 +1179,11 @@ public class GameController : MonoBehaviour
                 PlayerPrefs.DeleteKey("HeartIndex");
                 PlayerPrefs.DeleteKey("HeartCount");
                 // The daily save is deleted at finish, so reopening the same daily puzzle starts
-                // fresh. DailyPuzzleDayIndex records only the day of the month (1 to 31), not the
-                // month or year.
+                // fresh. DailyPuzzleDayIndex records the year and the day of the year, e.g.
+                // 2026352.
                 RemoveLevelData();
 
-                int day = DateTime.Now.Day;
+                int day = DateTime.Now.Year * 1000 + DateTime.Now.DayOfYear;
                 PlayerPrefs.SetInt("DailyPuzzleDayIndex", day);
 
                 inputController.GameFinishForInputs();

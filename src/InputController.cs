@@ -76,9 +76,8 @@ public class InputController : MonoBehaviour
                 }
                 else if (selectedIndex == 0)
                 {
-                    // Touching the only tile in a single-tile path removes it, since Count - 1 is
-                    // 0 only for longer paths; with one tile the range is empty and it stays.
-                    wordGameGenerator.targetPositions.RemoveRange(selectedIndex, wordGameGenerator.targetPositions.Count - 1);
+                    // Touching the only tile in a single-tile path removes it.
+                    wordGameGenerator.targetPositions.RemoveRange(selectedIndex, wordGameGenerator.targetPositions.Count - selectedIndex);
                 }
             }
 

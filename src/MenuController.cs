@@ -68,7 +68,7 @@ public class MenuController : MonoBehaviour {
             PlayerPrefs.SetInt("First", 1);
             // PlayDate is backdated by a day, so a day-difference check against it already counts
             // as at least 1.
-            PlayerPrefs.SetString("PlayDate", System.DateTime.Now.AddDays(-1).ToString());
+            PlayerPrefs.SetString("PlayDate", System.DateTime.Now.AddDays(-1).ToString("s"));
 
             // Static, so it stays true for every later return to the menu in this run, and the
             // daily gift check stays skipped until the app restarts.
@@ -167,10 +167,9 @@ public class MenuController : MonoBehaviour {
 
     private void DailyPuzzleCheck()
     {
-        int currentDay = System.DateTime.Now.Day;
-        // The key holds a day of the month, so the same day number in a later month counts as
-        // already played. Writing 0 here keeps the button open until that key is set to the
-        // current day.
+        int currentDay = System.DateTime.Now.Year * 1000 + System.DateTime.Now.DayOfYear;
+        // The key holds the year and the day of the year of the last finished daily puzzle.
+        // Writing 0 here keeps the button open until that key is set to the current day.
         if (currentDay != PlayerPrefs.GetInt("DailyPuzzleDayIndex"))
         {
             PlayerPrefs.SetInt("DailyPuzzleDayIndex", 0);
@@ -284,7 +283,7 @@ public class MenuController : MonoBehaviour {
             // of the run.
             dailyGiftState = true;
             // The gift is taken today, so the next one waits a day from now.
-            PlayerPrefs.SetString("PlayDate", System.DateTime.Now.ToString());
+            PlayerPrefs.SetString("PlayDate", System.DateTime.Now.ToString("s"));
             dailyGiftPanel.DOKill();
             dailyGiftPanel.DOScaleX(0, 0.15f);
             Image targetMask = mask;
@@ -610,8 +609,8 @@ public class MenuController : MonoBehaviour {
     public void dayCheck()
     {
         string dateBytes = PlayerPrefs.GetString("PlayDate");
-        // Parsed with the current culture, the same as the ToString that wrote it. A change of
-        // device locale between runs can make this parse fail.
+        // Written in the sortable form, which parses in every culture, so a change of device
+        // locale between runs still reads it.
         DateTime oldDate = Convert.ToDateTime(dateBytes);
         DateTime newDate = System.DateTime.Now;
         Debug.Log("LastDay: " + oldDate);

@@ -37,9 +37,10 @@ public class MusicManager : MonoBehaviour
     void Start()
     {
 
-        if (PlayerPrefs.HasKey("Reset") || PlayerPrefs.GetInt("LastSubmittedLevel") >= 10 || PlayerPrefs.GetInt("NotifFlag") == 1)
+        // As in Awake, the reminders are left as they are while the collection or its data is
+        // missing.
+        if ((PlayerPrefs.HasKey("Reset") || PlayerPrefs.GetInt("LastSubmittedLevel") >= 10 || PlayerPrefs.GetInt("NotifFlag") == 1) && WordGameCollection.instance != null && WordGameCollection.instance.wordListData != null)
         {
-            // Unlike Awake, this dereferences the collection without a null check.
             if (PlayerPrefs.GetInt("LastSubmittedLevel") < WordGameCollection.instance.wordListData.wordListObjects.Count)
             {
                 StartNotif();
@@ -171,7 +172,8 @@ public class MusicManager : MonoBehaviour
     void FirstCharNotification()
     {
         Debug.Log("APP Pause");
-        if (PlayerPrefs.HasKey("Reset") || PlayerPrefs.GetInt("LastSubmittedLevel") >= 10 || PlayerPrefs.GetInt("NotifFlag") == 1)
+        // Only while levels remain, as in Start, which cancels the reminders once none is left.
+        if ((PlayerPrefs.HasKey("Reset") || PlayerPrefs.GetInt("LastSubmittedLevel") >= 10 || PlayerPrefs.GetInt("NotifFlag") == 1) && WordGameCollection.instance != null && PlayerPrefs.GetInt("LastSubmittedLevel") < WordGameCollection.instance.wordListData.wordListObjects.Count)
         {
             try
             {

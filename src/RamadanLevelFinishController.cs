@@ -202,7 +202,7 @@ public class RamadanLevelFinishController : MonoBehaviour
 
             if (SoundManager.instance)
             {
-                SoundManager.instance.PlayNormalSound((int)AudioClips.Wrong);
+                SoundManager.instance.PlayNormalSound((int)AudioClips.Success);
             }
             transform.DOScaleX(0, 0.2f);
 

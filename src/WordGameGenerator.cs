@@ -161,6 +161,13 @@ public class WordGameGenerator : MonoBehaviour
         mixMode = false;
     }
 
+    // A scene left within the second after Mix drops the pending MixModeCancel, so the flag is
+    // released here.
+    void OnDestroy()
+    {
+        mixMode = false;
+    }
+
     /// <summary>
     /// Angle is measured clockwise from straight up, since sin gives x and cos gives y.
     /// </summary>

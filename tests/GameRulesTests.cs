@@ -180,7 +180,7 @@ public class GameRulesTests : MainSceneTest
 		Seed(0);
 		PlayerPrefs.SetInt("TutorialDailyPuzzle", 1);
 		PlayerPrefs.SetInt("DailyPuzzleIndex", 2);
-		PlayerPrefs.SetInt("LastPlayedDay", DateTime.Now.Day);
+		PlayerPrefs.SetInt("LastPlayedDay", DateTime.Now.Year * 1000 + DateTime.Now.DayOfYear);
 		Host.Start("Menu");
 		Play("wait 0.5", "click Canvas/DailyPuzzle", "wait 2", "click Canvas/AutoSolve", "wait 1.5");
 		Assert.Equal(200, PlayerPrefs.GetInt("GemCount"));

@@ -1,6 +1,7 @@
 // The menu-side jobs: the menu (2), the language choice (3), the level list (4), the store (13), Facebook login
 // (15), reminders (16) and sound and music (17), each played through the example's commands.
 using System;
+using System.Globalization;
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;
@@ -65,6 +66,29 @@ public class MenuTests : GameTest
 		Play("click Canvas/Levels", "click Canvas/Pro", "wait 0.4");
 		Assert.Equal(0f, Find("Canvas/LevelsPanel").transform.localPosition.x);
 		Assert.Equal(1f, ScaleX("Canvas/ProPanel"));
+	}
+
+	// The last play's date is read back after the device's culture changed: a day later the gift opens.
+	[Fact]
+	public void TheDailyGiftOpensADayLaterAfterTheDeviceCultureChanged()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			PlayerPrefs.SetString("LanguageCode", "EN");
+			Host.Start("Menu");
+			Play("wait 0.1");
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			Relaunch();
+			Host.Start("Menu");
+			Play("wait 0.5");
+			Assert.Equal(1f, ScaleX("Canvas/DailyGiftPanel"));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
@@ -290,13 +314,17 @@ public class MenuTests : GameTest
 	[Fact]
 	public void RemindersAreScheduledAtStartTheHintOnPauseAndALanguageChangeCancelsThem()
 	{
-		Seed(12);
+		Seed(12, hoursAgo: 48);
 		PlayerPrefs.SetString("SolvedWords", "SHOWER");
 		Host.Start("Menu");
 		Play("wait 0.1");
 		Assert.Equal(new[] { 0, 2 }, NotificationManager.Scheduled.Keys);
 		Assert.Equal(24, NotificationManager.Scheduled[0].Delay.TotalHours);
 		Assert.Equal(128, NotificationManager.Scheduled[2].Delay.TotalHours);
+
+		// Taking the daily gift adds its own reminder beside them.
+		Play("click Canvas/DailyGiftPanel/Close", "wait 0.3");
+		Assert.Equal(new[] { 0, 2, 10 }, NotificationManager.Scheduled.Keys);
 
 		Play("pause", "resume");
 		Assert.Equal(48, NotificationManager.Scheduled[1].Delay.TotalHours);

@@ -13,7 +13,7 @@ namespace Assets.SimpleAndroidNotifications
             // Any exception from cancelling is ignored so the new notification is still scheduled.
             try
             {
-                NotificationManager.Cancel(0);
+                NotificationManager.Cancel(10);
             }
             catch (Exception)
             {
