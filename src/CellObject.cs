@@ -12,7 +12,7 @@ public class CellObject : MonoBehaviour
 
     public Transform innerObject;
 
-    public bool isHearhAttached;
+    public bool isHeartAttached;
 
     /// <summary>
     /// Scales the first child up to full size; isFilled is set at once, before the tween finishes.
@@ -35,7 +35,7 @@ public class CellObject : MonoBehaviour
     {
         isFilled = false;
         fullFilled=false;
-        isHearhAttached = false;
+        isHeartAttached = false;
         wordBlock = null;
         innerObject = null;
     }

@@ -308,7 +308,7 @@ public class CrosswordsAlgorithm : MonoBehaviour
     /// Order matters: put the pivot at the grid centre first, then parent the tiles, then move the
     /// pivot, so the whole grid moves as one and stays centred on BackLabel.
     /// </summary>
-    public void Repostion()
+    public void Reposition()
     {
         Transform pivotTransform = GameObject.Find("Dot").transform;
 
@@ -703,9 +703,9 @@ public class CrosswordsAlgorithm : MonoBehaviour
             gameController.wordBlocks.Add(wordBlock);
         }
 
-        // Must run before Same tiles are moved away. Repostion measures bounds from
+        // Must run before Same tiles are moved away. Reposition measures bounds from
         // cachedVectorList and takes tileslist[0] for tile size.
-        Repostion();
+        Reposition();
 
         Transform duplicatedObjects = GameObject.Find("SameObjects").transform;
         for (int i = 0; i < tileslist.Count; ++i)

@@ -49,7 +49,7 @@ public class DailyPuzzleLevelFinishController : MonoBehaviour
         // Init has to run before the new hearts are saved, so the bar starts at the old total.
         Init();
         PlayerPrefs.SetInt("TotalHeartCount", PlayerPrefs.GetInt("TotalHeartCount") + heartCount);
-        StartCoroutine(AddHearth(heartCount));
+        StartCoroutine(AddHeart(heartCount));
         this.transform.DOScaleX(this.transform.localScale.y, 0.3f);
     }
     public void Init()
@@ -80,7 +80,7 @@ public class DailyPuzzleLevelFinishController : MonoBehaviour
     }
 
 
-    IEnumerator AddHearth(int value)
+    IEnumerator AddHeart(int value)
     {
 
         yield return new WaitForSeconds(1f);

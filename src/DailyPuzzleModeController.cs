@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class DailyPuzzleModeController : MonoBehaviour
 {
-    public string wordThatHeartAttacted;
+    public string wordThatHeartAttached;
     public GameObject backUpHeart;
     public int pickedCountHeart;
     public GameObject heartCountWrapperPivot;
@@ -39,7 +39,7 @@ public class DailyPuzzleModeController : MonoBehaviour
         if (!isSet)
             return;
 
-        wordThatHeartAttacted = tempWordBlock.currentWord;
+        wordThatHeartAttached = tempWordBlock.currentWord;
         int index = 0;
         // Stored so the heart returns to the same cell next session; a stored index past this
         // word's cells is re-rolled and saved.
@@ -64,7 +64,7 @@ public class DailyPuzzleModeController : MonoBehaviour
             index = Random.Range(0, tempWordBlock.currentWord.Length);
         }
 
-        tempWordBlock.cellList[index].GetComponent<CellObject>().isHearhAttached = true;
+        tempWordBlock.cellList[index].GetComponent<CellObject>().isHeartAttached = true;
 
         GameObject _heart = Instantiate(backUpHeart, backUpHeart.transform.parent);
         // Setting parent keeps world position, so localPosition is zeroed to centre the heart in

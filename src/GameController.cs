@@ -624,7 +624,7 @@ public class GameController : MonoBehaviour
         copyCharacters.Clear();
         for (int i = 0; i < cellObjects.Count; i++)
         {
-            if (!cellObjects[i].isFilled && (!cellObjects[i].fullFilled) && (!cellObjects[i].isHearhAttached))
+            if (!cellObjects[i].isFilled && (!cellObjects[i].fullFilled) && (!cellObjects[i].isHeartAttached))
             {
                 copyCharacters.Add(cellObjects[i]);
             }
@@ -923,9 +923,9 @@ public class GameController : MonoBehaviour
                         {
                             // Only one heart is counted per word, and its flag is cleared so the
                             // same heart cannot be collected twice.
-                            if (currentWordBlock.cellList[z].GetComponent<CellObject>().isHearhAttached)
+                            if (currentWordBlock.cellList[z].GetComponent<CellObject>().isHeartAttached)
                             {
-                                currentWordBlock.cellList[z].GetComponent<CellObject>().isHearhAttached = false;
+                                currentWordBlock.cellList[z].GetComponent<CellObject>().isHeartAttached = false;
                                 heartWordFound = true;
                                 break;
                             }
@@ -2260,12 +2260,12 @@ public class GameController : MonoBehaviour
 
     public void DailyPuzzleGuideHandAnimation()
     {
-        string wordThatHeartAttacted = GetComponent<DailyPuzzleModeController>().wordThatHeartAttacted;
+        string wordThatHeartAttached = GetComponent<DailyPuzzleModeController>().wordThatHeartAttached;
         WordBlock wordTochange = null;
         for (int i = 0; i < wordBlocks.Count; i++)
         {
-            Debug.Log("Word Block Text: " + wordBlocks[i].currentWord + " ? " + wordThatHeartAttacted);
-            if (wordBlocks[i].currentWord == wordThatHeartAttacted)
+            Debug.Log("Word Block Text: " + wordBlocks[i].currentWord + " ? " + wordThatHeartAttached);
+            if (wordBlocks[i].currentWord == wordThatHeartAttached)
             {
                 wordTochange = wordBlocks[i];
                 break;

@@ -21,10 +21,10 @@ public class NativeTextShare : MonoBehaviour {
         // Drops new requests while a share is still waiting, which stops two choosers from
         // stacking.
         if (!isProcessing)
-            StartCoroutine(ShareTextInAnroid(infoText));
+            StartCoroutine(ShareTextInAndroid(infoText));
     }
 
-    public IEnumerator ShareTextInAnroid(string infoText)
+    public IEnumerator ShareTextInAndroid(string infoText)
     {
         string shareSubject = "Word Universe";
         string shareMessage = infoText;

@@ -71,18 +71,18 @@ public class UserLevelController : MonoBehaviour
         int packageIndex = 0; // ---> Bu oyun seviyesini verir!!! 
 
         int cumPackageLimit = 0;
-        int lastCumPcakageLimit = 0;
+        int lastCumPackageLimit = 0;
         for (int i = 0; i < subPackageLimits.Length; i++)
         {
             cumPackageLimit += subPackageLimits[i];
             if (fullScore >= cumPackageLimit)
             {
                 packageIndex++;
-                lastCumPcakageLimit += subPackageLimits[i];
+                lastCumPackageLimit += subPackageLimits[i];
             }
             else
             {
-                obj.extraScore = fullScore - lastCumPcakageLimit;
+                obj.extraScore = fullScore - lastCumPackageLimit;
                 obj.ratio = (float)obj.extraScore / (float)subPackageLimits[i];
                 break;
             }
@@ -101,18 +101,18 @@ public class UserLevelController : MonoBehaviour
         int packageIndex = 0; // ---> Bu oyun seviyesini verir!!! 
 
         int cumPackageLimit = 0;
-        int lastCumPcakageLimit = 0;
+        int lastCumPackageLimit = 0;
         for (int i = 0; i < packageLimits.Length; i++)
         {
             cumPackageLimit += packageLimits[i];
             if (fullScore >= cumPackageLimit)
             {
                 packageIndex++;
-                lastCumPcakageLimit += packageLimits[i];
+                lastCumPackageLimit += packageLimits[i];
             }
             else
             {
-                obj.extraScore = fullScore - lastCumPcakageLimit;
+                obj.extraScore = fullScore - lastCumPackageLimit;
                 obj.ratio = (float)obj.extraScore / (float)packageLimits[i];
                 break;
             }

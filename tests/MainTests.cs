@@ -393,16 +393,16 @@ public class MainTests : MainSceneTest
 		Assert.Equal("Main", Scene);
 		DailyPuzzleModeController daily = Find<DailyPuzzleModeController>("Main Camera");
 
-		CellObject hearted = Cells.Single(c => c.isHearhAttached);
+		CellObject hearted = Cells.Single(c => c.isHeartAttached);
 		Assert.Equal(2, hearted.transform.childCount);
 		Assert.True(hearted.transform.GetChild(1).localScale.x > 0);
-		Assert.Contains(hearted.gameObject, Game.wordBlocks.First(b => b.currentWord == daily.wordThatHeartAttacted).cellList);
+		Assert.Contains(hearted.gameObject, Game.wordBlocks.First(b => b.currentWord == daily.wordThatHeartAttached).cellList);
 		Assert.Equal("0", TextOf("Canvas/HeartCountWrapper/HeartPivot/HeartCount"));
 
 		int hearts = 0;
 		while (Game.wordBlocks.Any(b => !b.isDone))
 		{
-			Spell(daily.wordThatHeartAttacted);
+			Spell(daily.wordThatHeartAttached);
 			Play("wait 1");
 			hearts++;
 			Assert.Equal(hearts.ToString(), TextOf("Canvas/HeartCountWrapper/HeartPivot/HeartCount"));
