@@ -194,11 +194,11 @@ public class DailyPuzzleLevelFinishController : MonoBehaviour
     void SetPinPosition()
     {
         float ratio = totalHeartFilledImage.fillAmount;
-        float total = -(704 / 2) + 704 * ratio;
-        float text = -460 + 1102 * ratio;
-        text = Mathf.Min(text, 460);
-        filledBarCirclePin.GetComponent<RectTransform>().anchoredPosition = new Vector2(total, filledBarCirclePin.GetComponent<RectTransform>().anchoredPosition.y);
-        totalHeartText.GetComponent<RectTransform>().anchoredPosition = new Vector2(text, totalHeartText.GetComponent<RectTransform>().anchoredPosition.y);
+        float pinX = -(704 / 2) + 704 * ratio;
+        float textX = -460 + 1102 * ratio;
+        textX = Mathf.Min(textX, 460);
+        filledBarCirclePin.GetComponent<RectTransform>().anchoredPosition = new Vector2(pinX, filledBarCirclePin.GetComponent<RectTransform>().anchoredPosition.y);
+        totalHeartText.GetComponent<RectTransform>().anchoredPosition = new Vector2(textX, totalHeartText.GetComponent<RectTransform>().anchoredPosition.y);
     }
 
     /// <summary>

@@ -1116,15 +1116,15 @@ public class GameController : MonoBehaviour
         {
             if (!wordBlocks[i].isDone)
             {
-                bool flag = true;
+                bool isDone = true;
                 for (int j = 0; j < wordBlocks[i].cellList.Count; j++)
                 {
                     if (!wordBlocks[i].cellList[j].GetComponent<CellObject>().fullFilled)
                     {
-                        flag = false;
+                        isDone = false;
                     }
                 }
-                wordBlocks[i].isDone = flag;
+                wordBlocks[i].isDone = isDone;
             }
         }
         CheckAllWords();

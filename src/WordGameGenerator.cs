@@ -50,7 +50,7 @@ public class WordGameGenerator : MonoBehaviour
     {
         Vector3 center = origin.position;
         // Angle step in degrees between letters, truncated to an int: 7 letters give 51 degrees.
-        int radius = 360 / selectedWordCharList.Count;
+        int angleStep = 360 / selectedWordCharList.Count;
         allPositions.Clear();
         float fontsizeFactor = 1.3f;
 
@@ -70,7 +70,7 @@ public class WordGameGenerator : MonoBehaviour
 
         for (int i = 0; i < selectedWordCharList.Count; i++)
         {
-            var a = i * radius;
+            var a = i * angleStep;
             var pos = RandomCircle(center, diameter, a);
             allPositions.Add(pos);
             GameObject obj = Instantiate(wordPrefab, origin.position, Quaternion.identity);
