@@ -402,7 +402,7 @@ public class CrosswordsAlgorithm : MonoBehaviour
             int maxY = 0;
             // Limits attempts to the square of the remaining count, e.g. 5 words left allow 25
             // tries, so words that never fit stop the loop.
-            int maxRuns = Mathf.FloorToInt((allCCWords.Count * allCCWords.Count));
+            int maxRuns = allCCWords.Count * allCCWords.Count;
             int runNum = 0;
             int nextWord = 0;
             while (allCCWords.Count != 0 && runNum < maxRuns)

@@ -356,8 +356,8 @@ public class GameController : MonoBehaviour
         // Each palette row is read as "isDark,colorIndex". For example, "1,3" selects a dark
         // template with color 3. A row without a comma, or with a value that is not a number,
         // throws.
-        int isDark = (int.Parse((randomColorRow.Split(',')[0])));
-        gridPaletteColor = int.Parse((randomColorRow.Split(',')[1]));
+        int isDark = int.Parse(randomColorRow.Split(',')[0]);
+        gridPaletteColor = int.Parse(randomColorRow.Split(',')[1]);
         // The dark template is never used in the daily, Ramadan or event modes, even when the row
         // asks for it.
         if (isDark == 1 && !isDailyPuzzleModeActive && !isRamadanModeActive && !isEventModeActive)
@@ -500,7 +500,7 @@ public class GameController : MonoBehaviour
 
             if (isRamadanModeActive || isEventModeActive)
             {
-                DG.Tweening.ShortcutExtensions.DOKill(GetComponent<CrosswordsAlgorithm>().ramadanTitleText, false);
+                GetComponent<CrosswordsAlgorithm>().ramadanTitleText.DOKill();
                 GetComponent<CrosswordsAlgorithm>().ramadanTitleText.transform.DOScale(Vector3.one * 0.8f, .5f).SetDelay(1f);
                 GetComponent<CrosswordsAlgorithm>().ramadanTitleText.GetComponent<RectTransform>().DOAnchorPosY(-22f, .5f);
             }
@@ -687,7 +687,7 @@ public class GameController : MonoBehaviour
     {
         if (_isActive)
         {
-            DG.Tweening.ShortcutExtensions.DOKill(gameFinishPanel.transform, false);
+            gameFinishPanel.transform.DOKill();
             gameFinishPanel.transform.DOScaleX(noAdsPanel.transform.localScale.y, .2f);
             // The finish panel has no hide branch. Passing false does nothing.
             gameFinishPanel.Find("Effect").gameObject.SetActive(true);
@@ -701,7 +701,7 @@ public class GameController : MonoBehaviour
     {
         if (_isActive)
         {
-            DG.Tweening.ShortcutExtensions.DOKill(noAdsPanel.transform, false);
+            noAdsPanel.transform.DOKill();
             noAdsPanel.transform.DOScaleX(noAdsPanel.transform.localScale.y, .2f);
             noAdsPanelMask.raycastTarget = true;
             noAdsPanelMask.DOKill();
@@ -709,7 +709,7 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            DG.Tweening.ShortcutExtensions.DOKill(noAdsPanel.transform, false);
+            noAdsPanel.transform.DOKill();
             noAdsPanel.transform.DOScaleX(0, .2f);
             noAdsPanelMask.raycastTarget = false;
             noAdsPanelMask.DOKill();
@@ -762,7 +762,7 @@ public class GameController : MonoBehaviour
                PlayerPrefs.SetInt("ExtraWordsTutorial", 1);
             }
 
-            DG.Tweening.ShortcutExtensions.DOKill(otherWordText.transform, false);
+            otherWordText.transform.DOKill();
             otherWordText.transform.position = wordGameGenerator.origin.position;
             otherWordText.transform.localScale = Vector2.one;
             otherWordText.GetComponent<Text>().text = _otherWord;
@@ -1072,7 +1072,6 @@ public class GameController : MonoBehaviour
                 tempCoverWord.transform.DOMove(finalObjects[i].transform.position, tempSpeed).SetDelay(0.06f * thisIndex).SetEase(Ease.Linear);
                 tempCoverWord.transform.SetParent(finalObjects[i].transform.parent);
 
-                float sdelta = finalObjects[i].GetComponent<RectTransform>().sizeDelta.x / tempCoverWord.GetComponent<RectTransform>().sizeDelta.x;
                 tempCoverWord.transform.DOScale(finalObjects[i].transform.localScale * 2.2f, tempSpeed).SetDelay(0.06f * thisIndex);
                 tempCoverWord.GetComponent<Image>().DOColor(mainColor, tempSpeed);
                 thisIndex++;
@@ -2212,7 +2211,7 @@ public class GameController : MonoBehaviour
             }
 
             guideHand.GetComponent<TrailRenderer>().Clear();
-            DG.Tweening.ShortcutExtensions.DOKill(guideHand.transform, false);
+            guideHand.transform.DOKill();
             guideHand.transform.position = input[0];
             // The hand loops along the word forever, and its trail is cleared at each restart so
             // it does not draw a line back to the start.
