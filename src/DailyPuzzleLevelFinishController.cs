@@ -184,7 +184,7 @@ public class DailyPuzzleLevelFinishController : MonoBehaviour
         Debug.Log("Package Animation");
         if (SoundManager.instance)
         {
-            SoundManager.instance.PlayNormalSound(2);
+            SoundManager.instance.PlayNormalSound((int)AudioClips.Success);
         }
     }
     /// <summary>

@@ -966,7 +966,7 @@ public class GameController : MonoBehaviour
 
                     CheckAllWords();
                     if (SoundManager.instance)
-                        SoundManager.instance.PlayNormalSound(3);
+                        SoundManager.instance.PlayNormalSound((int)AudioClips.LevelComplete);
 
                     break;
                 }
@@ -986,14 +986,14 @@ public class GameController : MonoBehaviour
                         word.Play();
                     }
                     if (SoundManager.instance)
-                        SoundManager.instance.PlayNormalSound(4);
+                        SoundManager.instance.PlayNormalSound((int)AudioClips.Bam);
                 }
             }
             else if (isNotBlock && i == wordBlocks.Count - 1)
             {
                 // Played once, after the last block, when no block holds the word.
                 if (SoundManager.instance)
-                    SoundManager.instance.PlayNormalSound(4);
+                    SoundManager.instance.PlayNormalSound((int)AudioClips.Bam);
             }
         }
 
@@ -1013,7 +1013,7 @@ public class GameController : MonoBehaviour
                     AddOtherWord(targetWord);
                     isValid = true;
                     if (SoundManager.instance)
-                        SoundManager.instance.PlayNormalSound(1);
+                        SoundManager.instance.PlayNormalSound((int)AudioClips.Click2);
                 }
                 else
                 {
@@ -2091,7 +2091,7 @@ public class GameController : MonoBehaviour
     public void PlayButtonSound()
     {
         if (SoundManager.instance)
-            SoundManager.instance.PlayNormalSound(0);
+            SoundManager.instance.PlayNormalSound((int)AudioClips.Click1);
     }
 
     private void ReEnableAutoSolvePowerUp()

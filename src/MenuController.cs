@@ -633,7 +633,7 @@ public class MenuController : MonoBehaviour {
     {
         if (SoundManager.instance)
         {
-            SoundManager.instance.PlayNormalSound(0);
+            SoundManager.instance.PlayNormalSound((int)AudioClips.Click1);
         }
     }
 }
