@@ -989,13 +989,11 @@ public class GameController : MonoBehaviour
                         SoundManager.instance.PlayNormalSound((int)AudioClips.Bam);
                 }
             }
-            else if (isNotBlock && i == wordBlocks.Count - 1)
-            {
-                // Played once, after the last block, when no block holds the word.
-                if (SoundManager.instance)
-                    SoundManager.instance.PlayNormalSound((int)AudioClips.Bam);
-            }
         }
+
+        // Played once, when no block holds the word.
+        if (isNotBlock && SoundManager.instance)
+            SoundManager.instance.PlayNormalSound((int)AudioClips.Bam);
 
         //Other words stuff
         bool isValid = false;
