@@ -147,7 +147,7 @@ public class CrosswordsAlgorithm : MonoBehaviour
 
             int dailyIndex = PlayerPrefs.GetInt("DailyPuzzleIndex");
             // The year and the day of the year, so only the same calendar day counts as today.
-            int today = System.DateTime.Now.Year * 1000 + System.DateTime.Now.DayOfYear;
+            int today = GameController.DayIndex();
             if (today != PlayerPrefs.GetInt("LastPlayedDay"))
             {
                 // On a new day, advance to the next puzzle and clear the saved daily progress so

@@ -633,6 +633,15 @@ public class GameController : MonoBehaviour
 
     #endregion
 
+    /// <summary>
+    /// Today as the daily keys hold it: the year and the day of the year, e.g. 2026352.
+    /// </summary>
+    public static int DayIndex()
+    {
+        DateTime today = DateTime.Now;
+        return today.Year * 1000 + today.DayOfYear;
+    }
+
     public void SetGemCount()
     {
         gemCountText.text = gemCount.ToString();
@@ -1180,7 +1189,7 @@ public class GameController : MonoBehaviour
                 // 2026352.
                 RemoveLevelData();
 
-                int day = DateTime.Now.Year * 1000 + DateTime.Now.DayOfYear;
+                int day = DayIndex();
                 PlayerPrefs.SetInt("DailyPuzzleDayIndex", day);
 
                 inputController.GameFinishForInputs();

@@ -167,7 +167,7 @@ public class MenuController : MonoBehaviour {
 
     private void DailyPuzzleCheck()
     {
-        int currentDay = System.DateTime.Now.Year * 1000 + System.DateTime.Now.DayOfYear;
+        int currentDay = GameController.DayIndex();
         // The key holds the year and the day of the year of the last finished daily puzzle.
         // Writing 0 here keeps the button open until that key is set to the current day.
         if (currentDay != PlayerPrefs.GetInt("DailyPuzzleDayIndex"))
